@@ -19,7 +19,7 @@ namespace ValtaTix
         {
             Assembly MyAssembly = null;
             // Look for this assembly next to the executing assembly
-            string szAssemblyName = args.Name.Substring(0,args.Name.IndexOf(",")) + ".dll";
+            string szAssemblyName = args.Name.Split(',')[0] + ".dll";
             if(szAssemblyName.Equals("DalladexService_Client.Net.dll"))
             {
                 Assembly executingAssembly = Assembly.GetExecutingAssembly();
