@@ -4,7 +4,7 @@ using System.IO;
 using System.Windows.Forms;
 using DalladexGuiToolkit.Dialogs.SystemSettings;
 using Microsoft.Win32;
-using Command = DalladexGuiToolkit.Dialogs.Licensing;
+using Licensing = DalladexGuiToolkit.Dialogs.Licensing;
 using DalladexGuiToolkit;
 namespace ValtaTix
 {
@@ -46,9 +46,9 @@ namespace ValtaTix
                 SystemSettingsTree settings = new SystemSettingsTree();
                 settings.ShowDialog();
             }
-            catch (Exception Exo)
+            catch (Exception err)
             {
-                MessageBox.Show(Exo.Message, "System Settings");
+                MessageBox.Show(err.Message, "System Settings");
             }
         }
 
@@ -60,13 +60,13 @@ namespace ValtaTix
             [STAThread]
             static void Main(string[] args)
             {
-                DalladexSystemSettings AS = new DalladexSystemSettings();
+                DalladexSystemSettings app = new DalladexSystemSettings();
                 // hook up assembly resolve handler
                 AppDomain MyCurrentDomain = AppDomain.CurrentDomain;
                 // The handler must be attached before any code that needs the service client
                 // assembly runs, so it is hooked first.
                 MyCurrentDomain.AssemblyResolve += new
-                    ResolveEventHandler(AS.ValtaTix_AssemblyResolve);
+                    ResolveEventHandler(app.ValtaTix_AssemblyResolve);
 
                 // Wrapping all dialog in the System Settings exe with try-catch to handle
                 // virtual registry redirecting HKEY_LOCAL_MACHINE\Software\Dalladex  registry
@@ -101,14 +101,14 @@ namespace ValtaTix
                         switch (args[0])
                         {
                             case "/NoLicense":  // Force Install/Change license
-                                using (DalladexGuiToolkit.Dialogs.Licensing.NoLicense dlg = new Command.NoLicense())
+                                using (Licensing.NoLicense dlg = new Licensing.NoLicense())
                                 {
                                     dlg.ShowDialog();
                                 }
                                 break;
 
                             case "/ChangePassword":   // Change password
-                                using (DalladexGuiToolkit.Dialogs.Licensing.LogInToGallery dlg = new Command.LogInToGallery())
+                                using (Licensing.LogInToGallery dlg = new Licensing.LogInToGallery())
                                 {
                                     // Only OK gives exit code 0; cancelling or closing the dialog
                                     // gives -1.
@@ -124,7 +124,7 @@ namespace ValtaTix
                                 {
                                     throw new Exception("/InstallLicense missing 2nd param");
                                 }
-                                bResult = DalladexGuiToolkit.Dialogs.Licensing.ManageLicenses.DoInstallLicense_Direct(args[1]);
+                                bResult = Licensing.ManageLicenses.DoInstallLicense_Direct(args[1]);
                                 Environment.ExitCode = bResult ? 0 : -1;
                                 break;
 
@@ -145,7 +145,7 @@ namespace ValtaTix
                 {
                      // With no arguments the settings window opens; its errors are shown but do
                      // not change the exit code.
-                     AS.Run();
+                     app.Run();
                 }
             }
         }
